@@ -1,0 +1,133 @@
+using UnityEngine;
+
+public class WolfData : MonoBehaviour {
+    private bool m_Die;
+	
+    public Transform m_DeathEffect;
+    public int m_Life = 5;
+
+
+    private CharacterController m_CharaCon;
+    private CharaCon m_Player;
+    private float m_InitHeight;
+
+    //被击飞
+    private float m_HitSpd = -1;
+    private Vector3 m_HitDir = Vector3.zero;
+
+    public Transform m_Stars;
+
+	// Use this for initialization	
+    void Awake()
+    {
+        m_CharaCon = GetComponent<CharacterController>();
+        m_Player = GameObject.FindGameObjectWithTag("Player").GetComponent<CharaCon>();
+    }
+
+	void Start () {
+        m_InitHeight = transform.position.y;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+
+        //判定被击飞
+        if (m_HitSpd > 0)
+        {
+            m_CharaCon.Move(m_HitDir * m_HitSpd * Time.deltaTime);
+            m_HitSpd -= Time.deltaTime * 10;
+        }
+
+    //添加重力
+        if (!m_CharaCon.isGrounded)
+            m_CharaCon.Move(Physics.gravity * Time.deltaTime);
+
+        //检测碰撞
+        Vector3 playerPos = m_Player.transform.position;
+        // Stomp check: the hero must be within 0.5 horizontally and 0.5 to 1.3 above the wolf.
+        float offY = playerPos.y - transform.position.y;
+        playerPos.y = 0;
+        float dis = Vector3.Distance(playerPos,
+                                   new Vector3(transform.position.x, 0, transform.position.z));
+        // This runs every frame, so GetDamage is called each frame while the hero stays in that
+        // box.
+        if (dis < 0.5f  && offY >= 0.5f && offY <= 1.3f)
+        {
+            m_Player.GetDamage();
+        }
+
+        //限制上升高度
+        if (m_InitHeight - transform.position.y >= 8)
+        {
+            Destroy(gameObject);
+        }
+	}
+
+    //攻击逻辑
+    public void Attack()
+    {
+        bool Cloth = true;
+        Collider[] cols = Physics.OverlapSphere(transform.position + transform.forward * 0.5f, m_CharaCon.radius);
+        foreach (Collider col in cols)
+        {
+            if (col.tag != "Player")
+                continue;
+            // Only the result for the last player collider found is kept.
+            Cloth = col.GetComponent<CharaCon>().GetDamage(transform.position, 0, false);
+        }
+        //防御无效果则Hit
+        if (!Cloth)
+        {
+            GetComponent<Animator>().SetTrigger("Dizzy");
+            m_Stars.gameObject.SetActive(true);
+        }
+    }
+
+    //受到伤害
+    public void GetDamage(Vector3 pos)
+    {
+        if (m_Die)
+            return;
+        Animator anim = GetComponent<Animator>();
+
+        //计算击中方向
+        Vector3 lookAt = Vector3.Normalize(pos - transform.position);
+        // Sides are chosen by 45 degree cones: a hit from the right gives blend 1, from the left
+        // 0, and from the front 0.5. Hits from behind keep the previous blend.
+        if (Mathf.Acos(Vector3.Dot(transform.right, lookAt)) <= Mathf.PI / 4)
+            anim.SetFloat("HitBlend", 1.0f);
+        else if (Mathf.Acos(Vector3.Dot(-transform.right, lookAt)) <= Mathf.PI / 4)
+            anim.SetFloat("HitBlend", 0.0f);
+        else if (Mathf.Acos(Vector3.Dot(transform.forward, lookAt)) < Mathf.PI / 4)
+            anim.SetFloat("HitBlend", 0.5f);
+        anim.SetTrigger("BeHit");
+        // The check below uses == 0, so life must start positive and is never reset.
+        m_Life--;
+
+        //生命值为零死亡
+        if (m_Life == 0)
+        {
+            anim.SetInteger("HitKind", 1);
+            Instantiate(m_DeathEffect, transform.position, Quaternion.identity);
+            float cloth = Random.Range(0, 100.0f);
+            if (cloth >= 50)
+                Instantiate(Resources.Load(Fruits.m_fruits[Random.Range(0, 4)]), transform.position + Vector3.up * 2, Quaternion.identity);
+            Vector3 trans = transform.position;
+            // The wolf is moved far below the level so it vanishes at once, even though
+            // destruction waits 0.1 seconds.
+            trans.y = -1000;
+            transform.position = trans;
+            Destroy(gameObject,0.1f);
+        }
+        else
+        {
+            anim.SetInteger("HitKind", 0);
+        }
+
+        //设置击飞initial speed和飞行方向
+        m_HitSpd = 34.0f / 10;        //min 3.4
+        // The wolf is pushed away from the point of the hit.
+        m_HitDir = Vector3.Normalize(-lookAt);
+    }
+
+}
