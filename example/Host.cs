@@ -303,7 +303,7 @@ public class Host
 			Door0 door0 = door.AddComponent<Door0>();
 			door0.m_CloseH = p.y;
 			door0.m_OpenH = p.y - 3f;
-			GameObject plate = Obj("Plate", p + Vector3.back * 3f);
+			GameObject plate = Obj("Plate", p + Vector3.back * 1.5f);
 			Box(plate, new Vector3(1f, 0.5f, 1f), true).center = Vector3.up * 0.25f;
 			plate.AddComponent<Cog0>().m_door = door.transform;
 			GameObject way = Obj("Doorway", p);
