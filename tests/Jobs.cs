@@ -5,8 +5,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of JOBS.md, each run through the example's host as the program runs it.
-public class Jobs
+// A new run of the example's host for each test, and what the tests look at.
+public abstract class Play
 {
 	protected Host m_Host = new Host();
 
@@ -37,6 +37,11 @@ public class Jobs
 		return Enumerable.Range(0, select.childCount).Select(i => select.GetChild(i).GetComponent<Button>()).ToArray();
 	}
 
+}
+
+// One test a job of JOBS.md, each run through the example's host as the program runs it.
+public class Jobs : Play
+{
 	[Fact]
 	public void StartMenuLoadsLevelSelect()
 	{
