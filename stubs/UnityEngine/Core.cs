@@ -33,7 +33,8 @@ namespace UnityEngine
 		public bool activeSelf => m_Active;
 		public bool activeInHierarchy => m_Active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
-		// Made while the host builds a prefab, an object is kept out of the scene until instantiated.
+		// Of the component types only RectTransform is used: it becomes the transform. Made while the
+		// host builds a prefab, an object is kept out of the scene until instantiated.
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -109,7 +110,7 @@ namespace UnityEngine
 	{
 		public void StartCoroutine(string methodName)
 		{
-			Engine.StartCoroutine(this, (IEnumerator)Engine.Method(GetType(), methodName).Invoke(this, null));
+			Engine.Resume(this, (IEnumerator)Engine.Method(GetType(), methodName).Invoke(this, null));
 		}
 	}
 
