@@ -159,9 +159,14 @@ public class Jobs : Play
 		Assert.True(Vector3.Distance(new Vector3(HeroAt.x, 10f, 0f), cam.position) < 0.01f);
 		Run("press X\nwait 0.2");
 		Assert.Equal(10f, cam.position.y, 2);
-		Run("hold RightArrow 3\nwait 2");
+		Run("spawn floor 8 -0.5 0\nhold RightArrow 1.7\nwait 1");
+		Assert.Equal(9.5f, cam.position.y, 2);
+		Run("hold RightArrow 1\nwait 2");
 		Assert.True(Hero.m_Death);
-		Assert.Equal(10f, cam.position.y, 2);
+		Vector3 last = cam.position;
+		Hero.transform.position = new Vector3(-3f, 0f, 3f);
+		Run("wait 0.5");
+		Assert.Equal(last, cam.position);
 	}
 
 	[Fact]
