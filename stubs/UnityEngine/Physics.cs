@@ -55,6 +55,7 @@ namespace UnityEngine
 		{
 			isGrounded = false;
 			var hits = new List<ControllerColliderHit>();
+			List<Collider> solids = Engine.Live<Collider>().FindAll(c => c.gameObject != gameObject && !c.isTrigger);
 			foreach (int a in new[] { 1, 0, 2 })
 			{
 				float d = motion[a];
@@ -62,9 +63,9 @@ namespace UnityEngine
 					continue;
 				Vector3 min = Min, max = Max;
 				Collider met = null;
-				foreach (Collider c in Engine.Live<Collider>())
+				foreach (Collider c in solids)
 				{
-					if (c.gameObject == gameObject || c.isTrigger || !Physics.Overlap(min, max, c.Min, c.Max, a))
+					if (!Physics.Overlap(min, max, c.Min, c.Max, a))
 						continue;
 					if (d > 0f && max[a] <= c.Min[a] + 1e-3f && max[a] + d > c.Min[a])
 						d = c.Min[a] - max[a];
