@@ -47,7 +47,7 @@ public class CharaCon : MonoBehaviour {
 	void PlaySound(int i){
 		// Clip 0 does not restart itself while it is still playing; any other clip always
 		// interrupts.
-		if(i==0 && m_audioSrc.clip != m_audios[0] && m_audioSrc.isPlaying){
+		if(i==0 && m_audioSrc.clip == m_audios[0] && m_audioSrc.isPlaying){
 			return;
 		}
 		m_audioSrc.clip = m_audios[i];
@@ -91,11 +91,8 @@ public class CharaCon : MonoBehaviour {
 		// Layer 2 is the action layer; walking input is read only while it is in its Empty state,
 		// so attacking or defending roots the hero.
 		AnimatorStateInfo otherstate = m_Anim.GetCurrentAnimatorStateInfo(2);
-		if (Input.GetKeyDown (KeyCode.X) && !LoadScene.isGameOver) {
-			// Jump needs the ground result from the previous frame's raycast.
-			if(!m_IsGrounded){
-				return;
-			}
+		// Jump needs the ground result from the previous frame's raycast.
+		if (Input.GetKeyDown (KeyCode.X) && !LoadScene.isGameOver && m_IsGrounded) {
 			m_Anim.SetTrigger("Jump");
 			m_Jump = true;
 			m_SpeedY = Vector3.up*10f;

@@ -15,7 +15,10 @@ public class CoinRotat : MonoBehaviour {
 	}
 
 	void OnTriggerEnter(Collider other){
-		// Any collider entering the trigger ends the level.
+		// Only the hero reaching the coin ends the level.
+		if(other.tag!="Player"){
+			return;
+		}
 		LoadScene.isGameOver = true;
 		m_SuccessUI.gameObject.SetActive (true);
 		int currlv = PlayerPrefs.GetInt ("GotLv");

@@ -327,9 +327,10 @@ public class Jobs : Play
 	[Fact]
 	public void CoinEndsLevelAndUnlocksNext()
 	{
-		Level("spawn coin 3 3 3\nwait 0.5");
+		Level("spawn coin -3 0 -5\nspawn wolf -3 0 -5\nwait 0.5");
 		Transform coin = Find<CoinRotat>().transform;
 		Assert.NotEqual(Vector3.forward, coin.forward);
+		Assert.False(LoadScene.isGameOver);
 		coin.position = Vector3.zero;
 		Run("wait 0.1");
 		Assert.False(coin);
