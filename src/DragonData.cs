@@ -87,9 +87,9 @@ public class DragonData : MonoBehaviour {
 			}
 			anim.SetInteger("HitKind",1);
 			Instantiate(m_DeathEffect,transform.position,Quaternion.identity);
-			float probb = Random.Range(0f,100f);
+			float prob = Random.Range(0f,100f);
 			// Half the time drops a random fruit from the first four entries of Fruits.m_fruits.
-			if(probb>=50f){
+			if(prob>=50f){
 				Instantiate(Resources.Load(Fruits.m_fruits[Random.Range(0,4)]),transform.position+Vector3.up*2f,Quaternion.identity);
 			}
 			Destroy (gameObject);

@@ -46,7 +46,7 @@ public class GhostData : MonoBehaviour {
     //攻击逻辑
     public void Attack()
     {
-        bool Cloth = true;
+        bool hurt = true;
         // The hit sphere radius is twice the capsule radius, placed m_AttDis ahead.
         Collider[] cols = Physics.OverlapSphere(transform.position + transform.forward * m_AttDis, m_Collider.radius * 2);
         foreach (Collider col in cols)
@@ -54,7 +54,7 @@ public class GhostData : MonoBehaviour {
             if (col.tag != "Player")
                 continue;
             // Ghost attacks use damage kind 0; the returned value has no effect here.
-            Cloth = col.GetComponent<CharaCon>().GetDamage(transform.position, 0, false);
+            hurt = col.GetComponent<CharaCon>().GetDamage(transform.position, 0, false);
         }
     }
 
@@ -72,10 +72,10 @@ public class GhostData : MonoBehaviour {
         {
             anim.SetInteger("HitKind", 1);
             Instantiate(m_DeathEffect, transform.position, Quaternion.identity);
-            float cloth = Random.Range(0, 100.0f);
+            float prob = Random.Range(0, 100.0f);
             // The fruit drop chance is 50 percent. Random.Range with ints excludes 4, which gives
             // indices 0 to 3.
-            if(cloth >= 50)
+            if(prob >= 50)
                 Instantiate(Resources.Load(Fruits.m_fruits[Random.Range(0, 4)]), transform.position + Vector3.up * 2, Quaternion.identity);
             // The ghost is destroyed in the same frame, so the death animation set above may not
             // play.

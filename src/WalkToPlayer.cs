@@ -22,14 +22,14 @@ public class WalkToPlayer : StateMachineBehaviour
             return;
         EnemyData ed = animator.GetComponent<EnemyData>();
         //响应速度不能超过一帧
-        int cloth = ed.IsNeedTrack();
-        if (cloth == 1)
+        int track = ed.IsNeedTrack();
+        if (track == 1)
         {
             animator.SetTrigger("Bite");
             m_state = 1;    //攻击模式
             return;
         }
-        if (cloth == 0)
+        if (track == 0)
         {
             // Code 0 means chase: the enemy keeps moving toward the hero while it stays in this
             // state.

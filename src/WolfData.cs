@@ -66,17 +66,17 @@ public class WolfData : MonoBehaviour {
     //攻击逻辑
     public void Attack()
     {
-        bool Cloth = true;
+        bool hurt = true;
         Collider[] cols = Physics.OverlapSphere(transform.position + transform.forward * 0.5f, m_CharaCon.radius);
         foreach (Collider col in cols)
         {
             if (col.tag != "Player")
                 continue;
             // Only the result for the last player collider found is kept.
-            Cloth = col.GetComponent<CharaCon>().GetDamage(transform.position, 0, false);
+            hurt = col.GetComponent<CharaCon>().GetDamage(transform.position, 0, false);
         }
         //防御无效果则Hit
-        if (!Cloth)
+        if (!hurt)
         {
             GetComponent<Animator>().SetTrigger("Dizzy");
             m_Stars.gameObject.SetActive(true);
@@ -109,8 +109,8 @@ public class WolfData : MonoBehaviour {
         {
             anim.SetInteger("HitKind", 1);
             Instantiate(m_DeathEffect, transform.position, Quaternion.identity);
-            float cloth = Random.Range(0, 100.0f);
-            if (cloth >= 50)
+            float prob = Random.Range(0, 100.0f);
+            if (prob >= 50)
                 Instantiate(Resources.Load(Fruits.m_fruits[Random.Range(0, 4)]), transform.position + Vector3.up * 2, Quaternion.identity);
             Vector3 trans = transform.position;
             // The wolf is moved far below the level so it vanishes at once, even though

@@ -14,9 +14,9 @@ public class WolfIdle : StateMachineBehaviour {
         if(m_state == 1)
             return;
         EnemyData ed = animator.GetComponent<EnemyData>();
-        int cloth = ed.IsNeedTrack();
+        int track = ed.IsNeedTrack();
         // Idle only decides between biting and patrolling, so a chase result also goes to patrol.
-        if (cloth != 1)
+        if (track != 1)
         {
             animator.SetTrigger("Patrol");
             m_state = 1;

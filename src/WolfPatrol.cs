@@ -16,9 +16,9 @@ public class WolfPatrol : StateMachineBehaviour {
             return;
         EnemyData ed = animator.GetComponent<EnemyData>();
         //响应速度不能超过一帧
-        int cloth = ed.IsNeedTrack();
+        int track = ed.IsNeedTrack();
         // Both chase and bite results leave patrol through ToHero.
-        if (cloth != 2)
+        if (track != 2)
         {
             animator.SetTrigger("ToHero");
             m_state = 1;    //攻击模式

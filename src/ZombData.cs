@@ -63,17 +63,17 @@ public class ZombData : MonoBehaviour {
     //攻击逻辑
     public void Attack()
     {
-        bool Cloth = true;
+        bool hurt = true;
         Collider[] cols = Physics.OverlapSphere(transform.position + transform.forward * 0.5f, m_CharaCon.radius);
         foreach (Collider col in cols)
         {
             if (col.tag != "Player")
                 continue;
             // Zombie bites use damage kind 1, while wolves and ghosts use 0.
-            Cloth = col.GetComponent<CharaCon>().GetDamage(transform.position, 1, false);
+            hurt = col.GetComponent<CharaCon>().GetDamage(transform.position, 1, false);
         }
         //防御无效果则Hit
-        if (!Cloth)
+        if (!hurt)
         {
             GetComponent<Animator>().SetTrigger("Dizzy");
         }
@@ -104,8 +104,8 @@ public class ZombData : MonoBehaviour {
         {
             anim.SetInteger("HitKind", 1);
             Instantiate(m_DeathEffect, transform.position, Quaternion.identity);
-            float cloth = Random.Range(0, 100.0f);
-            if (cloth >= 50)
+            float prob = Random.Range(0, 100.0f);
+            if (prob >= 50)
                 Instantiate(Resources.Load(Fruits.m_fruits[Random.Range(0, 4)]), transform.position + Vector3.up * 2, Quaternion.identity);
             // The zombie is destroyed at once, unlike the wolf, which is hidden first and
             // destroyed after a delay.
