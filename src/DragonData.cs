@@ -56,7 +56,7 @@ public class DragonData : MonoBehaviour {
 	}
 
 	public void Attack(){
-		Transform bullet = Instantiate (m_Bullet, transform.position + transform.forward * 0.8f, Quaternion.identity) as Transform;
+		Transform bullet = Instantiate (m_Bullet, transform.position + transform.forward * 0.8f, Quaternion.identity);
 		// Aims at a point a fifth of a unit above the hero's feet; not normalised, so farther
 		// targets give faster fireballs.
 		bullet.GetComponent<FireBall> ().m_MoveDir = m_Hero.position+Vector3.up/5f - transform.position;

@@ -27,7 +27,7 @@ public class FireBall : MonoBehaviour {
 			other.GetComponent<FireCon> ().FireOn ();
 		}
 		// Every trigger contact, whatever its tag, spawns the explosion and consumes the ball.
-		Transform t = Instantiate (m_ExplPar, transform.position, Quaternion.identity) as Transform;
+		Transform t = Instantiate (m_ExplPar, transform.position, Quaternion.identity);
 		// The explosion object lives exactly one particle duration, so m_ExplPar must carry a
 		// ParticleSystem.
 		Destroy (t.gameObject,t.GetComponent<ParticleSystem>().duration);
