@@ -46,15 +46,14 @@ public class GhostData : MonoBehaviour {
     //攻击逻辑
     public void Attack()
     {
-        bool hurt = true;
         // The hit sphere radius is twice the capsule radius, placed m_AttDis ahead.
         Collider[] cols = Physics.OverlapSphere(transform.position + transform.forward * m_AttDis, m_Collider.radius * 2);
         foreach (Collider col in cols)
         {
             if (col.tag != "Player")
                 continue;
-            // Ghost attacks use damage kind 0; the returned value has no effect here.
-            hurt = col.GetComponent<CharaCon>().GetDamage(transform.position, 0, false);
+            // Ghost attacks use damage kind 0; whether the hit was blocked is not used.
+            col.GetComponent<CharaCon>().GetDamage(transform.position, 0, false);
         }
     }
 
