@@ -61,7 +61,7 @@ public class EnemyData : MonoBehaviour {
         //夹角为15度时判定为转向结束
         float angle = Mathf.Acos(Vector3.Dot(dir, transform.forward));
         // 15 degrees is about 0.26 radians.
-        if (angle < 15 * Mathf.PI / 180)
+        if (angle < 15 * Mathf.Deg2Rad)
             return true;
 
         return false;
